@@ -226,8 +226,8 @@ namespace LLK
 
 		private void GameLoading_Closed(object sender, System.EventArgs e)
 		{
-			//線程處於Unstarted或Stopped狀態時，終止該線程
-			while ((updateScollText.ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) != 0)
+			//線程仍在執行（不處於Unstarted或Stopped狀態）時，終止該線程
+			while ((updateScollText.ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) == 0)
 			{
 				try
 				{

@@ -23,7 +23,8 @@ namespace LLK.UI
         public ScreenCursor()
         {
             // 加载光标图片
-            cursor = (Bitmap)Image.FromFile(@".\Images\cursor.bmp");
+            // A 32-bit ARGB copy, as in ScreenObject, so that MakeTransparent works under Mono.
+            cursor = new Bitmap(Image.FromFile(@"./Images/cursor.bmp"));
             cursor.MakeTransparent(Color.Black);
         }
 

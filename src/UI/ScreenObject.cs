@@ -41,19 +41,21 @@ namespace LLK.UI
 		{
 			for(int i=0; i<39; i++)
 			{
-				objImage[i] = Image.FromFile(@".\Images\"+(i+1).ToString()+".bmp");
-				objImageL1[i] = Image.FromFile(@".\Images\"+(i+1).ToString()+@"_L1.bmp");
-				objImageL2[i] = Image.FromFile(@".\Images\"+(i+1).ToString()+@"_L2.bmp");
+				objImage[i] = Image.FromFile(@"./Images/"+(i+1).ToString()+".bmp");
+				objImageL1[i] = Image.FromFile(@"./Images/"+(i+1).ToString()+@"_L1.bmp");
+				objImageL2[i] = Image.FromFile(@"./Images/"+(i+1).ToString()+@"_L2.bmp");
 
 				if(i < 6)
 				{
-					objBombEff[i] = (Bitmap)Image.FromFile(@".\Images\B"+(i+1).ToString()+".bmp");
+					// A 32-bit ARGB copy: under Mono, MakeTransparent on a 24-bit bitmap turns black into
+					// opaque white.
+					objBombEff[i] = new Bitmap(Image.FromFile(@"./Images/B"+(i+1).ToString()+".bmp"));
 					objBombEff[i].MakeTransparent(Color.Black);
 				}
 			}
 
 			// 加载箭头图形
-			objDot = Image.FromFile(@".\Images\dots.gif");
+			objDot = Image.FromFile(@"./Images/dots.gif");
 		}
 
 		// 创建所有物体的灰度级 1、2 的图片
@@ -66,26 +68,26 @@ namespace LLK.UI
 			for(int i=1; i<=iLength; i++)
 			{
                 // 如果存在 L1 结尾的图片，则跳过该项
-				if(System.IO.File.Exists(@".\Images\"+ i.ToString() + "_L1.bmp"))
+				if(System.IO.File.Exists(@"./Images/"+ i.ToString() + "_L1.bmp"))
 					continue;
 
 				// The _L1 set is darkened by 200 per channel and _L2 by 150, so _L1 comes out
 				// darker; existing files are kept, so changing these amounts affects only images
 				// not yet generated.
-				Bitmap bmp = (Bitmap)Image.FromFile(@".\Images\" + i + ".bmp", false);
+				Bitmap bmp = (Bitmap)Image.FromFile(@"./Images/" + i + ".bmp", false);
 				ScreenDraw.Color(bmp, -200, -200, -200);
-				bmp.Save(@".\Images\" + i + "_L1.bmp");
+				bmp.Save(@"./Images/" + i + "_L1.bmp");
 			}
 
             // 设置 L2 灰度条图片
 			for(int i=1; i<=iLength; i++)
 			{
-				if(System.IO.File.Exists(@".\Images\"+ i.ToString() + "_L2.bmp"))
+				if(System.IO.File.Exists(@"./Images/"+ i.ToString() + "_L2.bmp"))
 					continue;
 
-				Bitmap bmp = (Bitmap)Image.FromFile(@".\Images\" + i + ".bmp", false);
+				Bitmap bmp = (Bitmap)Image.FromFile(@"./Images/" + i + ".bmp", false);
 				ScreenDraw.Color(bmp, -150, -150, -150);
-				bmp.Save(@".\Images\" + i + "_L2.bmp");
+				bmp.Save(@"./Images/" + i + "_L2.bmp");
 			}
 		}
 	}

@@ -68,10 +68,10 @@ namespace LLK.UI
 		/// </summary>
 		private string Next()
 		{
-			// 当播放索引大于当前播放列表歌曲总量时
+			// 当播放索引已是播放列表的最后一首歌曲时
 			// 将索引设置为音乐列表的第一首音乐
 			// 因此，播放列表播放完后会重新播放背景音乐列表
-			if(musicIndex > mlist.Count-1)
+			if(musicIndex >= mlist.Count-1)
 			{
 				musicIndex = 0;
 			}
@@ -89,7 +89,7 @@ namespace LLK.UI
 			catch
 			{
 				// 否则，默认播放第一首音乐
-				string Path = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(@"\"));
+				string Path = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
 				return Path + @"\Sounds\bg-01.mid";
 			}  // end try
 		}
@@ -100,7 +100,7 @@ namespace LLK.UI
 		private void LoadMusicList()
 		{
 			// 获取LLK主程序(LLK.exe)路径，去掉路径中最后一个 \\
-			string GamePath = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(@"\"));
+			string GamePath = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
 
 			// 如果当前目录下没有 Music.list 文件
 			// 则创建它并且写入从【.\\sounds\\bg-01.mid】到【.\\sounds\\bg-12.rmi】
