@@ -43,7 +43,8 @@ namespace LLK.Tests
 		public void RandomRefreshKeepsTheCellsAndTheKinds()
 		{
 			Map map = Boards.NewMap();
-			map.DestroyObject(3, 4);
+			MapTile first = map.MapView.Cast<MapTile>().First(t => t.ID != 0);
+			map.DestroyObject(first.Column, first.Row);
 			Assert.Equal(111, map.GetCount());
 			List<int> cells = Occupied(map);
 			Dictionary<int, int> kinds = Kinds(map);
