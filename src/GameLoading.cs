@@ -163,35 +163,40 @@ namespace LLK
 			int scrollModel = 0;
 			while(true)
 			{
-				// Scrolls left until the label's right edge fits in the form; a label that already
-				// fits closes the form on the first pass. Steps alternate between 1 and 2 px,
-				// averaging 1.5 px per 10 ms tick, so an edge 150 px past the form takes 100
-				// ticks, about one second.
-				if (TextInfo.Left + TextInfo.Width > this.Width)
+				// The controls belong to the UI thread, so each step runs there and is waited for.
+				// Under Mono, Load comes before the handle is finished, when Invoke would run the
+				// step on this thread; BeginInvoke always queues it.
+				this.EndInvoke(this.BeginInvoke((MethodInvoker)delegate
 				{
-					//若當前scrollModel為雙數
-					if (scrollModel % 2 == 0)
+					// Scrolls left until the label's right edge fits in the form; a label that already
+					// fits closes the form on the first pass. Steps alternate between 1 and 2 px,
+					// averaging 1.5 px per 10 ms tick, so an edge 150 px past the form takes 100
+					// ticks, about one second.
+					if (TextInfo.Left + TextInfo.Width > this.Width)
 					{
-						//一次移動1個pixel
-						TextInfo.Left -= 1;
+						//若當前scrollModel為雙數
+						if (scrollModel % 2 == 0)
+						{
+							//一次移動1個pixel
+							TextInfo.Left -= 1;
+						}
+						else
+						{
+							//一次移動2個pixel
+							TextInfo.Left -= 2;						
+						}
+
 					}
 					else
 					{
-						//一次移動2個pixel
-						TextInfo.Left -= 2;						
+						find = true;//标示文字循环一次完成
 					}
 
-				}
-				else
-				{
-					find = true;//标示文字循环一次完成
-				}
+					TextInfo.Refresh();
+					this.pictureBox1.Refresh();
+					this.LoadingInfo.Refresh();
+				}));
 
-				TextInfo.Refresh();
-				this.pictureBox1.Refresh();
-				this.LoadingInfo.Refresh();
-
-				
 				// isClose is set by the Closing handler, so closing the form elsewhere also ends
 				// the loop.
 				if (this.isClose || find)//如果窗体关闭或循环滚动一次完成,则退出循环
@@ -203,7 +208,7 @@ namespace LLK
 				++scrollModel;
 			}
 
-			this.Close();
+			this.BeginInvoke(new MethodInvoker(this.Close));
 		}
 
 		

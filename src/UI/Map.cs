@@ -338,7 +338,7 @@ namespace LLK.UI
 			Bitmap bmpBombEff = (Bitmap)this.objBombEff[FrameIndex].Clone();
 			Image imgEff = bmpBombEff;
 
-			Bitmap bmpBackground = SurfaceImage.Clone(new Rectangle(x, y, 62, BombWidth), PixelFormat.Format24bppRgb);
+			Bitmap bmpBackground = SurfaceImage.Clone(new Rectangle(x, y, BombWidth, BombHeight), PixelFormat.Format24bppRgb);
 			Image imgBackground = bmpBackground;
 
 			imgBlender.BlendImages(imgEff, 0, 0, imgEff.Width,imgEff.Height, imgBackground, 0, 0, ImageBlender.BlendOperation.Blend_Lighten);
@@ -351,6 +351,7 @@ namespace LLK.UI
 			finally
 			{
 				bmpBombEff.Dispose();
+				bmpBackground.Dispose();
 			}
 		}
 

@@ -24,7 +24,9 @@ namespace LLK.UI
         {
             // 加载光标图片
             // A 32-bit ARGB copy, as in ScreenObject, so that MakeTransparent works under Mono.
-            cursor = new Bitmap(Image.FromFile(@"./Images/cursor.bmp"));
+            Image image = Image.FromFile(@"./Images/cursor.bmp");
+            cursor = new Bitmap(image);
+            image.Dispose();
             cursor.MakeTransparent(Color.Black);
         }
 

@@ -49,7 +49,10 @@ namespace LLK.UI
             RectangleF rectF = dc.ClipBounds;
             // Adds one pixel to width and height so the last column and row inside the clip are
             // covered too.
-            dc.FillRectangle(new SolidBrush(color), rectF.Left, rectF.Top, rectF.Width + 1, rectF.Height + 1);
+            SolidBrush brush = new SolidBrush(color);
+            dc.FillRectangle(brush, rectF.Left, rectF.Top, rectF.Width + 1, rectF.Height + 1);
+            brush.Dispose();
+            dc.Dispose();
         }
 
         /// <summary>

@@ -49,7 +49,9 @@ namespace LLK.UI
 				{
 					// A 32-bit ARGB copy: under Mono, MakeTransparent on a 24-bit bitmap turns black into
 					// opaque white.
-					objBombEff[i] = new Bitmap(Image.FromFile(@"./Images/B"+(i+1).ToString()+".bmp"));
+					Image frame = Image.FromFile(@"./Images/B"+(i+1).ToString()+".bmp");
+					objBombEff[i] = new Bitmap(frame);
+					frame.Dispose();
 					objBombEff[i].MakeTransparent(Color.Black);
 				}
 			}
@@ -77,6 +79,7 @@ namespace LLK.UI
 				Bitmap bmp = (Bitmap)Image.FromFile(@"./Images/" + i + ".bmp", false);
 				ScreenDraw.Color(bmp, -200, -200, -200);
 				bmp.Save(@"./Images/" + i + "_L1.bmp");
+				bmp.Dispose();
 			}
 
             // 设置 L2 灰度条图片
@@ -88,6 +91,7 @@ namespace LLK.UI
 				Bitmap bmp = (Bitmap)Image.FromFile(@"./Images/" + i + ".bmp", false);
 				ScreenDraw.Color(bmp, -150, -150, -150);
 				bmp.Save(@"./Images/" + i + "_L2.bmp");
+				bmp.Dispose();
 			}
 		}
 	}

@@ -102,9 +102,9 @@ namespace LLK.UI
 			// 获取LLK主程序(LLK.exe)路径，去掉路径中最后一个 \\
 			string GamePath = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
 
-			// 如果当前目录下没有 Music.list 文件
+			// 如果程序目录下没有 Music.list 文件
 			// 则创建它并且写入从【.\\sounds\\bg-01.mid】到【.\\sounds\\bg-12.rmi】
-			if(!File.Exists(@".\Music.list"))
+			if(!File.Exists(GamePath + @"\Music.list"))
 			{
 				// 从当前的写文件流写入到 \\Music.list 中
 				StreamWriter sw = new StreamWriter(GamePath + @"\Music.list", false, Encoding.Default);
@@ -127,6 +127,7 @@ namespace LLK.UI
 			// 一次性读取 Music.list 文件的所有内容
 			StreamReader sr = new StreamReader(GamePath + @"\Music.list", Encoding.Default);
 			string playList = sr.ReadToEnd();
+			sr.Close();
 
 			// 分割字符串，加入默认声音列表中
 			string[] lists = playList.Split(Environment.NewLine.ToCharArray());

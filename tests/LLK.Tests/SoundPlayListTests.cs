@@ -7,8 +7,8 @@ using Xunit;
 namespace LLK.Tests
 {
 	/// <summary>
-	/// SoundPlayList checks for Music.list in the working folder but writes and reads the one
-	/// beside the running program (under dotnet test, the test host's folder).
+	/// SoundPlayList keeps Music.list beside the running program (under dotnet test, the test
+	/// host's folder); the tracks it names are found from the working folder.
 	/// </summary>
 	public class SoundPlayListTests : IDisposable
 	{
@@ -32,7 +32,6 @@ namespace LLK.Tests
 		private void WriteList(params string[] files)
 		{
 			File.WriteAllLines(programList, files);
-			File.WriteAllLines("Music.list", files);
 		}
 
 		[Fact]
