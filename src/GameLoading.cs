@@ -15,7 +15,7 @@ namespace LLK
 		private System.Windows.Forms.Label TextInfo;
 		private System.Windows.Forms.Label LoadingInfo;
 		// 執行文字滾動的線程
-		private Thread updateScollText = null;
+		private Thread updateScrollText = null;
 		// 標示視窗是否已經被關閉
 		private bool isClose = false;
 		private System.Windows.Forms.Panel panel1;
@@ -215,10 +215,10 @@ namespace LLK
 		private void GameLoading_Load(object sender, System.EventArgs e)
 		{
 			//啟動滾動文字的線程
-			updateScollText = new Thread(new ThreadStart(ScrollText));
+			updateScrollText = new Thread(new ThreadStart(ScrollText));
 			// Threads are foreground by default, so this one keeps the process alive until
 			// ScrollText returns.
-			updateScollText.Start();
+			updateScrollText.Start();
 		}
 
 		private void GameLoading_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -232,11 +232,11 @@ namespace LLK
 		private void GameLoading_Closed(object sender, System.EventArgs e)
 		{
 			//線程仍在執行（不處於Unstarted或Stopped狀態）時，終止該線程
-			while ((updateScollText.ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) == 0)
+			while ((updateScrollText.ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) == 0)
 			{
 				try
 				{
-					updateScollText.Abort();
+					updateScrollText.Abort();
 				}
 				catch (ThreadAbortException)
 				{

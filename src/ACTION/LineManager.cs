@@ -14,7 +14,7 @@ namespace LLK.ACTION
         /// <summary>
         /// Matches the largest PathPointCount, 3 for a two-turn route.
         /// </summary>
-        public const int MaxTrunCount = 3;
+        public const int MaxTurnCount = 3;
         private ArrayList LineList = new ArrayList();
         private LLK.UI.Map oMap;
         public LineManager(LLK.UI.Map map)
@@ -96,8 +96,8 @@ namespace LLK.ACTION
                             if (this.CanStartLink())
                             {
                                 ArrayList findPathPoints=null;
-                                int trunCount=0;							
-                                if (this.TestLink(out findPathPoints,out trunCount))
+                                int turnCount=0;							
+                                if (this.TestLink(out findPathPoints,out turnCount))
                                 {
                                     Point1 = p1;
                                     Point2 = p2;
@@ -128,10 +128,10 @@ namespace LLK.ACTION
                 return false;
         }
 
-        public bool TestLink(out ArrayList findPathPoints,out int trunCount)
+        public bool TestLink(out ArrayList findPathPoints,out int turnCount)
         {
             findPathPoints=null;
-            trunCount = 0;
+            turnCount = 0;
             if (!CanStartLink())
                 return false;
 
@@ -165,11 +165,11 @@ namespace LLK.ACTION
             {
                 // This is the TestPath's own list, not a copy.
                 findPathPoints=oPath.PathPointArray;
-                trunCount=oPath.PathPointCount ;
+                turnCount=oPath.PathPointCount ;
 
                 if (findPathPoints.Count>0
-                    && trunCount>=0
-                    && trunCount<=MaxTrunCount)
+                    && turnCount>=0
+                    && turnCount<=MaxTurnCount)
                 { 
                     return true;
                 }
