@@ -453,8 +453,7 @@ namespace LLK.AI
 
             foreach (Point p in srcAl)
             {
-                Point temp = new Point(p.X, p.Y);
-                destAl.Add(temp);
+                destAl.Add(new Point(p.X, p.Y));
             }
         }
 

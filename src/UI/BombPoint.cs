@@ -35,7 +35,7 @@ namespace LLK.UI
             get
             {
                 // True when the map or surface is null, or when either coordinate is -1.
-                return (this.oMap != null && this.oPoint.X != -1 && this.oPoint.Y != -1 ? false : true) || this.oSurface == null;
+                return this.oMap == null || this.oPoint.X == -1 || this.oPoint.Y == -1 || this.oSurface == null;
             }
         }
 

@@ -336,12 +336,10 @@ namespace LLK.UI
 			ImageBlender imgBlender = new ImageBlender();
 
 			Bitmap bmpBombEff = (Bitmap)this.objBombEff[FrameIndex].Clone();
-			Image imgEff = bmpBombEff;
 
 			Bitmap bmpBackground = SurfaceImage.Clone(new Rectangle(x, y, BombWidth, BombHeight), PixelFormat.Format24bppRgb);
-			Image imgBackground = bmpBackground;
 
-			imgBlender.BlendImages(imgEff, 0, 0, imgEff.Width,imgEff.Height, imgBackground, 0, 0, ImageBlender.BlendOperation.Blend_Lighten);
+			imgBlender.BlendImages(bmpBombEff, 0, 0, bmpBombEff.Width,bmpBombEff.Height, bmpBackground, 0, 0, ImageBlender.BlendOperation.Blend_Lighten);
 			
 			try
 			{
@@ -366,20 +364,20 @@ namespace LLK.UI
 
 			if(x % TileWidth != 0)
 			{
-				tileX = (int)(x/TileWidth) + 1;
+				tileX = x/TileWidth + 1;
 			}
 			else
 			{
-				tileX = (int)x/TileWidth;
+				tileX = x/TileWidth;
 			}
 
 			if(y % TileHeight != 0)
 			{
-				tileY = (int)(y/TileHeight) + 1;
+				tileY = y/TileHeight + 1;
 			}
 			else
 			{
-				tileY = (int)y/TileHeight;
+				tileY = y/TileHeight;
 			}
 	
 			tileX = tileX - 1;

@@ -120,11 +120,9 @@ namespace LLK.UI
                     // The weights add up to 1, so the result stays within 0..255. Pure red 255
                     // gives 76.
                     byte newColor = (byte)(0.299 * red + 0.587 * green + 0.114 * blue);
-                    byte temp = newColor;
                     *(p1 + 2) = newColor;
-                    temp = newColor;
                     *(p1 + 1) = newColor;
-                    *p1 = temp;
+                    *p1 = newColor;
 
                     p1 += 3;
                 } //for x
@@ -153,11 +151,9 @@ namespace LLK.UI
                     red = *(p1 + 2);
 
                     byte newColor = (byte)(0.299 * red + 0.587 * green + 0.114 * blue);
-                    byte temp = newColor;
                     *(p1 + 2) = newColor;
-                    temp = newColor;
                     *(p1 + 1) = newColor;
-                    *p1 = temp;
+                    *p1 = newColor;
 
                     p1 += 3;
                 } //for x
